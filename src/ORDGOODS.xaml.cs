@@ -14,9 +14,7 @@ using ExcelX.ExcelLib;
 
 using ReflectionStudio.Core.Helpers;
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Core.Constants;
 using ReflectionStudio.Core.Database;
-using ReflectionStudio.Core.Configuration;
 
 using ReflectionStudio.Classes;
 using ReflectionStudio.Components.UserControls;
@@ -43,6 +41,7 @@ namespace WPFExcelReport
       
         private bool flagRegenerateLastMonthData;
         private ExcelAgent m_exAgent;
+        private DatePicker dateChooser;
 
         private DataTable tableUI;
  

@@ -11,7 +11,6 @@ using System.Data;
 using System.Data.OracleClient;
 using ReflectionStudio.Core.Helpers;
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Core.Constants;
 using ReflectionStudio.Core.Database;
 namespace WPFExcelReport
 {

@@ -8,7 +8,6 @@ using ExcelX.ExcelLib;
 
 using ReflectionStudio.Core.Helpers; 
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Core.Constants;
 using ReflectionStudio.Core.Database;
 
 namespace WPFExcelReport

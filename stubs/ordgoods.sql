@@ -1,0 +1,21 @@
+-- Stand-in schema for the two tables of the report service's Oracle database that ORDGOODSData
+-- reads, on PostgreSQL: only the columns its SQL names. Dates are yyyyMMdd text.
+CREATE TABLE IF NOT EXISTS SYTAREX_GOODS_DIFF (
+    VKDELDATE VARCHAR(8),
+    DIFFDATE VARCHAR(8),
+    VKOPENDATE VARCHAR(8),
+    CUSTOMER VARCHAR(80),
+    CODE VARCHAR(8),
+    CO VARCHAR(20),
+    COQTY NUMERIC,
+    ARTICLE VARCHAR(40),
+    PBEAMMTR NUMERIC,
+    SIZINGLOT VARCHAR(20),
+    BEAMMTR NUMERIC,
+    GREIGEMTR NUMERIC,
+    FINISHMTR NUMERIC
+);
+CREATE TABLE IF NOT EXISTS SYTAREX_ORDER_PROCESS (
+    CO VARCHAR(20),
+    AMSTATUS VARCHAR(2)
+);
