@@ -247,7 +247,7 @@ namespace WPFExcelReport
                 m_DataX.proxy = this.proxy;
                 m_rpt = new ORDGOODSReport(dicParamater);
                 // The report reads the rows shown in the grid, so running a query before the
-                // report is required, or the sheet stays empty.
+                // report is required; without its ORDGOODS table the report throws unsaved.
                 m_rpt.dsSource = this.setUI;
                 m_rpt.PrintType = PrintType;
                 m_rpt.exAgent = m_DataX.exAgent;

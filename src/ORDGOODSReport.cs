@@ -65,6 +65,7 @@ namespace WPFExcelReport
             catch (Exception ex)
             {
                 Tracer.Error(ex.StackTrace, ex); ;
+                throw;
             }
         }
 
@@ -120,9 +121,7 @@ namespace WPFExcelReport
             exAgent.Open(mFilePath);
             exAgent.Company = strCompany;
             exAgent.strExcelFile = this.strExcelFile;
-            // Month and day are not padded, so different dates can produce the same file name,
-            // e.g. 2024-1-11 and 2024-11-1.
-            string strToday = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            string strToday = DateTime.Now.ToString("yyyyMMdd");
 
             strFileTarget = "Planning\\生产短溢装数量报表" + strToday + ".xls";
             strFileTemplate = DateTime.Now.ToShortTimeString().Replace(":", "");

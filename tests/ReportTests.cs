@@ -22,7 +22,7 @@ namespace WPFExcelReport.Tests
         {
             Query.Seed();
             Environment.SetEnvironmentVariable("ORDGOODS_C_DRIVE", drive);
-            string strToday = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            string strToday = DateTime.Now.ToString("yyyyMMdd");
             saved = Path.Combine(drive, "intex.w", "Report", "Planning", "生产短溢装数量报表" + strToday + ".xls");
             File.Delete(saved);
         }
