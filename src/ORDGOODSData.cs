@@ -108,7 +108,7 @@ namespace WPFExcelReport
             ListTris.Add(whitrcType);
         }
        
-        public DataSet GetRawData(DataRow dwABPOS)
+        public DataSet GetRawData(DataRow dwUI)
         {
             DataSet rst = new DataSet();
             DataSet tmp = new DataSet();
@@ -117,12 +117,12 @@ namespace WPFExcelReport
 
             DataTable tb = null;
 
-            String strWCB0226B = dwABPOS["ARTICLE"].ToString().Trim();
-            String strCBPAGEAD = dwABPOS["CUSTOMER"].ToString().Trim();
-            String strZCARDATE, strZCAWDATE;
+            String strARTICLE = dwUI["ARTICLE"].ToString().Trim();
+            String strCUSTOMER = dwUI["CUSTOMER"].ToString().Trim();
+            String strWBSRTDATE, strWBENTDATE;
 
-            strZCARDATE = dwABPOS["WBSRTDATE"].ToString().Trim();
-            strZCAWDATE = dwABPOS["WBENTDATE"].ToString().Trim();
+            strWBSRTDATE = dwUI["WBSRTDATE"].ToString().Trim();
+            strWBENTDATE = dwUI["WBENTDATE"].ToString().Trim();
 
             try
             {
@@ -139,10 +139,10 @@ namespace WPFExcelReport
                 + " WHERE A.BEAMMTR >0  "
                 + " AND A.ARTICLE LIKE '%' || :ARTICLE || '%' AND (A.CODE = :CODE OR :CODE = '00000000') "
                 + " AND A.VKDELDATE>= :SRTDATE AND A.VKDELDATE<= :ENTDATE";
-                cmdReader.Parameters.Add("ARTICLE", OracleType.NVarChar).Value = strWCB0226B;
-                cmdReader.Parameters.Add("CODE", OracleType.NVarChar).Value = strCBPAGEAD;
-                cmdReader.Parameters.Add("SRTDATE", OracleType.NVarChar).Value = strZCARDATE;
-                cmdReader.Parameters.Add("ENTDATE", OracleType.NVarChar).Value = strZCAWDATE;
+                cmdReader.Parameters.Add("ARTICLE", OracleType.NVarChar).Value = strARTICLE;
+                cmdReader.Parameters.Add("CODE", OracleType.NVarChar).Value = strCUSTOMER;
+                cmdReader.Parameters.Add("SRTDATE", OracleType.NVarChar).Value = strWBSRTDATE;
+                cmdReader.Parameters.Add("ENTDATE", OracleType.NVarChar).Value = strWBENTDATE;
                 tmp = Connect2Proxy(cmdReader);
                 if (tmp.Tables.Count > 0)
                 {
