@@ -109,26 +109,25 @@ namespace WPFExcelReport
                 // Clearing and accepting changes first keeps rows from an earlier query out of the
                 // merge.
                 this.finishedcount = 0;
-                ((DataSet)setUI).Clear();
-                ((DataSet)setUI).AcceptChanges();
+                setUI.Clear();
+                setUI.AcceptChanges();
 
                 // Customer codes are left-padded to eight digits; a blank box becomes "00000000",
                 // which the query treats as "any customer".
                 string strCode = m_Data.Right("00000000" + txtCustomer.Text.Trim(), 8);
-                string strArticle = txtArticle.Text.ToString().Trim();
-                string pARYEAR = txtBYEAR.Text.ToString();
+                string strArticle = txtArticle.Text.Trim();
+                string pARYEAR = txtBYEAR.Text;
                 // Month and day are zero-padded to two digits so the dates form yyyyMMdd strings,
                 // e.g. 2024, 3, 7 becomes "20240307"; the range filter compares these as text.
-                string pARMONTH = m_Data.Right("00" + txtBMONTH.Text.ToString(), 2);
-                string pARDAY = m_Data.Right("00" + txtBDAY.Text.ToString(), 2);
-                string pAWYEAR = txtEYEAR.Text.ToString();
-                string pAWMONTH = m_Data.Right("00" + txtEMONTH.Text.ToString(), 2);
-                string pAWDAY = m_Data.Right("00" + txtEDAY.Text.ToString(), 2);
-                // Padding again is harmless because the parts already have two characters; the
-                // year is taken as typed and must be four digits for the text comparison to order
-                // correctly.
-                string pARDATE = pARYEAR + m_Data.Right("00" + pARMONTH, 2) + m_Data.Right("00" + pARDAY.ToString(), 2);
-                string pAWDATE = pAWYEAR + m_Data.Right("00" + pAWMONTH, 2) + m_Data.Right("00" + pAWDAY.ToString(), 2);
+                string pARMONTH = m_Data.Right("00" + txtBMONTH.Text, 2);
+                string pARDAY = m_Data.Right("00" + txtBDAY.Text, 2);
+                string pAWYEAR = txtEYEAR.Text;
+                string pAWMONTH = m_Data.Right("00" + txtEMONTH.Text, 2);
+                string pAWDAY = m_Data.Right("00" + txtEDAY.Text, 2);
+                // The year is taken as typed and must be four digits for the text comparison to
+                // order correctly.
+                string pARDATE = pARYEAR + pARMONTH + pARDAY;
+                string pAWDATE = pAWYEAR + pAWMONTH + pAWDAY;
 
                 // dwUI is created in Window_Loaded, so a query before the window has loaded fails
                 // here and is only logged.
@@ -144,7 +143,7 @@ namespace WPFExcelReport
                     // The result is merged into the resource dataset, so the grid and the report
                     // both read the same ORDGOODS table.
                     setResult = m_Data.BuildBABST(dwUI);
-                    ((DataSet)setUI).Merge(setResult);
+                    setUI.Merge(setResult);
                     // The count is taken from the ABPOS table, not from ORDGOODS, so it is not the
                     // number of grid rows.
                     totalrecord = setUI.ABPOS.Rows.Count;
