@@ -205,8 +205,7 @@ namespace WPFExcelReport
         {
             try
             {
-                string PrintType = "JustExcel";
-                this.GenerateReport(PrintType);
+                this.GenerateReport("JustExcel");
            }
             catch (Exception ex)
             {
@@ -218,22 +217,18 @@ namespace WPFExcelReport
         //
         void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-            string PrintType = "DirectPrint";
-             this.GenerateReport(PrintType);
+            this.GenerateReport("DirectPrint");
         }
         //
         //      開啟列印預覽
         //
         void btnPrintPreview_Click(object sender, RoutedEventArgs e)
         {
-            string PrintType = "OpenExcel";
-            this.GenerateReport(PrintType);
+            this.GenerateReport("OpenExcel");
         }
 
         public void GenerateReport(String PrintType)
         {
-            // The list of running Excel processes is read but not used afterwards.
-            Process[] myProcesss = System.Diagnostics.Process.GetProcessesByName("EXCEL");
             using (LongOperation op = new LongOperation(this, "读取符合条件的记录"))
             {
                 // A fresh data object per report gives each export its own Excel agent; the report
