@@ -38,7 +38,7 @@ namespace WPFExcelReport
         // Excel 基本是一個二維陣列
         // FillInExcelData
         //
-        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart = 2, int yStart = 1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource, int xStart = 2, int yStart = 1)
         {
 
             try
@@ -47,7 +47,7 @@ namespace WPFExcelReport
                 // row and its columns run across.
                 int iX = xStart;
                 int iY = yStart;
-                DataTable tabFrom = setSoruce.Tables["ORDGOODS"];
+                DataTable tabFrom = setSource.Tables["ORDGOODS"];
                 foreach (DataRow dr in tabFrom.Rows)
                 {
                     iY = yStart;
@@ -64,7 +64,7 @@ namespace WPFExcelReport
             }
             catch (Exception ex)
             {
-                Tracer.Error(ex.StackTrace, ex); ;
+                Tracer.Error(ex.StackTrace, ex);
                 throw;
             }
         }
@@ -115,7 +115,6 @@ namespace WPFExcelReport
         {
             string strFileTarget = "";
             string strFileTemplate = "";
-            string filePath = "ORDGOODS";
             strExcelFile = "ZENVAREL\\ZENVARELPlanningReport.xls";
             string mFilePath = @"C:\intex.w\Report\" + strExcelFile;
             exAgent.Open(mFilePath);
@@ -125,7 +124,7 @@ namespace WPFExcelReport
 
             strFileTarget = "Planning\\生产短溢装数量报表" + strToday + ".xls";
             strFileTemplate = DateTime.Now.ToShortTimeString().Replace(":", "");
-            exAgent.CreateNewSheet(strFileTarget, filePath, strFileTemplate, "", "");
+            exAgent.CreateNewSheet(strFileTarget, Standard, strFileTemplate, "", "");
 
             // Data starts at row 4, below the template header.
             FillInExcelData(columns, this.dsSource, 4, 1);
