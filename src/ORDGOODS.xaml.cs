@@ -148,12 +148,12 @@ namespace WPFExcelReport
                     // number of grid rows.
                     totalrecord = setUI.ABPOS.Rows.Count;
                     MasterDg.DataContext = setUI.Tables["ORDGOODS"];
-                };
+                }
              }
             catch (Exception ex)
             {
                 Tracer.Error(ex.StackTrace, ex);
-            };
+            }
         }
         //
         //加载Document 后系统会自动调用。

@@ -104,7 +104,7 @@ namespace WPFExcelReport
             catch (Exception ex)
             {
                 Tracer.Error(ex.StackTrace, ex);
-            };
+            }
         }
         //==============================================
         //
